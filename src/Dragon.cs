@@ -32,7 +32,7 @@ namespace LudumDareGame21
             }
         }
 
-        float FireballInterval = (float)Game1.random.Next(4, 10);
+        float FireballInterval = Game1.random.Next(4, 10);
 
         //Constructors
         public Dragon(Level level, Vector2 position)
@@ -75,7 +75,7 @@ namespace LudumDareGame21
                 level.ProjectileList.Add(new Projectile(level.Content,
                     new Vector2(CollisionBox.Left, CollisionBox.Center.Y),
                     new Vector2(level.Player.CollisionBox.Center.X + Game1.random.Next(-25, 25), level.Player.CollisionBox.Center.Y + Game1.random.Next(-25, 25))));
-                FireballInterval = (float)Game1.random.Next(3, 9);
+                FireballInterval = Game1.random.Next(3, 9);
             }
             else
             {

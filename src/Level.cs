@@ -99,7 +99,7 @@ namespace LudumDareGame21
         {
             // Level is 800 wide; the band from 40 to 485 down is where play happens.
             PlayBounds = new Rectangle(0, 40, 800, 445);
-            Player = new Player(this, (int)400, PlayBounds.Bottom);
+            Player = new Player(this, 400, PlayBounds.Bottom);
             Cursor = new Cursor(this);
             Dragon = new Dragon(this, new Vector2(800, 25));
 
@@ -230,7 +230,7 @@ namespace LudumDareGame21
             {
                 ObstacleList.Add(new Obstacle(0, PlayBounds.Bottom, this));
                 // Next interval is a whole number of seconds from 2 to 5.
-                ObstacleInterval = (float)Game1.random.Next(2, 6);
+                ObstacleInterval = Game1.random.Next(2, 6);
             }
         }
 
@@ -346,7 +346,7 @@ namespace LudumDareGame21
             
             if (BackgroundEndPos.X < 0)
             {
-                BackgroundPos.X += (float)ScrollSpeed;
+                BackgroundPos.X += ScrollSpeed;
                 BackgroundEndPos.X = BackgroundPos.X - 800;
             }
             else
