@@ -393,8 +393,6 @@ namespace LudumDareGame21
                 string strPaused = "Press escape again to resume." + "\n" +
                                        "Press 'R' to restart." + "\n" +
                                        "Or press Enter to quit.";
-                // PausedPosition is computed but the text is drawn at a fixed spot.
-                Vector2 PausedPosition = Font.MeasureString(strPaused) / 2;
                 spriteBatch.DrawString(Font, strPaused, new Vector2(260.0f, 275.0f), Color.White, 0f, Vector2.Zero, 0.50f, SpriteEffects.None, 0);
             } 
             //Regular hud

@@ -36,10 +36,9 @@ namespace LudumDareGame21
         }
         public void Draw(SpriteBatch spriteBatch, float elapsed)
         {
-            bool animationOver = true;
             if (!HasHit)spriteBatch.Draw(Texture, Position, Color.White);
             else
-                if (HasHit == animationOver) BreakTexture.DrawFrame(spriteBatch, Position, Color.White, elapsed, false);
+                BreakTexture.DrawFrame(spriteBatch, Position, Color.White, elapsed, false);
         }
 
 
